@@ -640,7 +640,7 @@ public class GameController : MonoBehaviour
             LoadSaveManager.GetInstance().countRestart++;
             if (GameServicesSDK.gs != null && LoadSaveManager.GetInstance().countRestart > 99)
             {
-                GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_RESTART");
+                GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_100_replays);
             }
             if (Analitycs.analitycs != null) Analitycs.analitycs.LogEvent("Event", "Event", "replay_" + numberLevel);
         }
@@ -816,9 +816,8 @@ public class GameController : MonoBehaviour
             uiWinPanel.DOScale(new Vector3(1f, 1f, 1f), 0.1f);
         });
 
-        // This is set to the next level even when replaying an older one, so the saved max can go
-        // down.
-        LoadSaveManager.GetInstance().maxOpenLevel = numberLevel + 1;
+        if (LoadSaveManager.GetInstance().maxOpenLevel < numberLevel + 1)
+            LoadSaveManager.GetInstance().maxOpenLevel = numberLevel + 1;
         LoadSaveManager.GetInstance().lastOpenLevel = ((numberLevel + 1) <= maxLevel) ? numberLevel + 1 : maxLevel;
         buttonRestartWin.SetActive(gameView.countStars < 3);
         if (!isInterstisial)
@@ -834,40 +833,39 @@ public class GameController : MonoBehaviour
             uniqueCount += LoadSaveManager.GetInstance().GetStarsLevel(i + 1);
         if (GameServicesSDK.gs != null)
         {
-            GameServicesSDK.gs.ReportLeaderboard("LEADERBOARD_ID_STARS", uniqueCount);
+            GameServicesSDK.gs.ReportLeaderboard(GPSConst.leaderboard_swipe_elements, uniqueCount);
         }
         //Достижения
         if (GameServicesSDK.gs != null)
         {
-            if (uniqueCount > 19) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_20");
-            if (uniqueCount > 49) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_50");
-            if (uniqueCount > 99) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_100");
-            if (uniqueCount > 269) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_270");
-            if (uniqueCount >= 450) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_450");
-            if (uniqueCount >= 720) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_STARS_720");
-            if (numberLevel > 2) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_3");
-            if (numberLevel > 9) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_10");
-            if (numberLevel > 49) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_50");
-            if (numberLevel > 89) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_90");
-            if (numberLevel >= 150) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_150");
-            if (numberLevel >= 240) GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LEVEL_240");
+            if (uniqueCount > 19) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_20_stars);
+            if (uniqueCount > 49) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_50_stars);
+            if (uniqueCount > 99) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_100_stars);
+            if (uniqueCount > 269) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_270_stars);
+            if (uniqueCount >= 450) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_450_stars);
+            if (uniqueCount >= 720) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_collect_720_stars);
+            if (numberLevel > 2) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_3);
+            if (numberLevel > 9) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_10);
+            if (numberLevel > 49) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_50);
+            if (numberLevel > 89) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_90);
+            if (numberLevel >= 150) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_150);
+            if (numberLevel >= 240) GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_complete_level_240);
         }
         return true;
     }
 
     bool IsLose()  //Показывает окошко проигрыша
     {
-        LoadSaveManager.GetInstance().countLose += 1;
-        if (GameServicesSDK.gs != null && LoadSaveManager.GetInstance().countLose > 199)
-        {
-            GameServicesSDK.gs.ReportAchievement("ACHIEVEMENT_ID_LOSE");
-        }
         // Lose only when the player is at least 2 moves past the optimal count. Example: 4-move
-        // solution, lose on the 6th move without clearing. countLose above grows on every settle,
-        // not only on a real lose.
+        // solution, lose on the 6th move without clearing.
         if (currentMove - modelLevel.solutions.Length < 2)
         {
             return false;
+        }
+        LoadSaveManager.GetInstance().countLose += 1;
+        if (GameServicesSDK.gs != null && LoadSaveManager.GetInstance().countLose > 199)
+        {
+            GameServicesSDK.gs.ReportAchievement(GPSConst.achievement_200_fails);
         }
         SoundsController.controller.PlaySound(SoundsController.SoundType.Lose);
         isInputAll = false;

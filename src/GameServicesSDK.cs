@@ -77,7 +77,7 @@ public class GameServicesSDK : MonoBehaviour
         // When signed out, this signs in first and shows the board from the callback.
         if (!IsAuthenticated()) Login(TypeAuth.ShowLeaderboard);
         else
-            GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID"); 
+            GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI(GPSConst.leaderboard_swipe_elements); 
     }
     public void ShowAchievements()
     {
