@@ -1,0 +1,40 @@
+using Fillwords.Utils;
+using UnityEngine;
+
+namespace BelreZa.Utils.GooglePlusOne
+{
+    /// <summary>
+    /// The native Google +1 button for the game's store page, drawn over the screen by an Android
+    /// plugin.
+    /// </summary>
+    public class GooglePlusOneButton : Singleton<GooglePlusOneButton>
+    {
+        const string pluginClass = "com.example.plusone.PlusOneButton";
+
+        bool isShown;
+
+        public void ShowGooglePlusOneButton()
+        {
+            isShown = true;
+            CallPlugin("show");
+        }
+
+        public void HideGooglePlusOneButton()
+        {
+            isShown = false;
+            CallPlugin("hide");
+        }
+
+        //Refreshes the button (after sign-in or a return from pause) while it is shown
+        public void UpdateGooglePlusOneButton()
+        {
+            if (isShown) CallPlugin("update");
+        }
+
+        void CallPlugin(string method)
+        {
+            AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            new AndroidJavaClass(pluginClass).CallStatic(method, activity, "https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier);
+        }
+    }
+}

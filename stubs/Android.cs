@@ -1,0 +1,22 @@
+// Stand-in for Unity's Android bridge (AndroidJavaClass / AndroidJavaObject): static calls on a
+// Java class are printed instead of run on a device.
+namespace UnityEngine {
+	public class AndroidJavaObject {
+		readonly string name;
+
+		internal AndroidJavaObject(string name) { this.name = name; }
+
+		public override string ToString() { return name; }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject {
+		public AndroidJavaClass(string className) : base(className) { }
+
+		// The object stands for the static field, e.g. the current activity.
+		public T GetStatic<T>(string field) { return (T)(object)new AndroidJavaObject(this + "." + field); }
+
+		public void CallStatic(string method, params object[] args) {
+			Debug.Log("android: " + this + "." + method + "(" + string.Join(", ", args) + ")");
+		}
+	}
+}
