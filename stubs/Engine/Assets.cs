@@ -91,8 +91,6 @@ namespace UnityEngine
             if (isPlaying && !mute) Console.WriteLine("music: " + clip.name);
         }
 
-        public void Stop() => isPlaying = false;
-
         public void PlayOneShot(AudioClip sound)
         {
             if (!mute) Console.WriteLine("sound: " + sound.name);
@@ -138,8 +136,6 @@ namespace UnityEngine
             Values[key] = value;
             Save();
         }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void DeleteAll()
         {

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => !IsNull(o);
-
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsDead;
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
@@ -145,8 +143,6 @@ namespace UnityEngine
                 if (t != typeof(RectTransform)) AddComponent(t);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         internal void Attach(Component c)
         {
             c.gameObject = this;
@@ -210,8 +206,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
     public class Transform : Component
@@ -232,10 +226,6 @@ namespace UnityEngine
             parentTransform = newParent;
             newParent?.children.Add(this);
         }
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
     }
 
     public class RectTransform : Transform

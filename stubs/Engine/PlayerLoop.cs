@@ -193,7 +193,7 @@ namespace UnityEngine
                 invokes.Remove(inv);
                 if (inv.owner != null) Call(inv.owner, inv.method);
             }
-            input?.Invoke();
+            if (input != null) Guard(input);
             foreach (var mb in Running().ToList())
                 if (Runs(mb) && mb.started) Call(mb, "Update");
             foreach (var co in coroutines.Where(c => !c.endOfFrame && c.resumeAt <= Time.time + 0.0001f).ToList()) Step(co);
@@ -234,11 +234,7 @@ namespace UnityEngine
         {
             if (!(c is Behaviour b) || b.awoken) return;
             b.awoken = true;
-            if (b is MonoBehaviour mb)
-            {
-                Call(mb, "Awake");
-                if (!mb.IsDead && mb.enabledSelf) Call(mb, "OnEnable");
-            }
+            if (b is MonoBehaviour mb) Call(mb, "Awake");
         }
 
         internal static void WakeHierarchy(GameObject go)
@@ -293,7 +289,8 @@ namespace UnityEngine
         static void Step(Coroutine co)
         {
             if (!coroutines.Contains(co)) return;
-            if (!co.routine.MoveNext())
+            bool running = true;
+            if (!Guard(() => running = co.routine.MoveNext()) || !running)
             {
                 coroutines.Remove(co);
                 return;
@@ -311,8 +308,14 @@ namespace UnityEngine
                     method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 methods[key] = method;
             }
-            try { method?.Invoke(target, null); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            if (method != null) Guard(() => method.Invoke(target, null));
+        }
+
+        // As in the player, an exception in the game's code is logged and the frame goes on.
+        static bool Guard(Action action)
+        {
+            try { action(); return true; }
+            catch (Exception e) { Debug.Log("Exception: " + (e is TargetInvocationException ? e.InnerException : e)); return false; }
         }
     }
 }
