@@ -3,10 +3,10 @@
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing {
-	public enum ProductType { Consumable, NonConsumable }
+	public enum ProductType { NonConsumable }
 	public enum PurchaseProcessingResult { Complete, Pending }
 	public enum InitializationFailureReason { PurchasingUnavailable }
-	public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public class ProductDefinition {
 		public string id;
@@ -68,10 +68,7 @@ namespace UnityEngine.Purchasing {
 
 			public void InitiatePurchase(string productId) {
 				Product p = products.Find(x => x.definition.id == productId);
-				if (p == null) {
-					Debug.Log("purchase failed: " + productId + " unavailable");
-					listener.OnPurchaseFailed(new Product { definition = new ProductDefinition { id = productId } }, PurchaseFailureReason.ProductUnavailable);
-				} else if (!paid) {
+				if (!paid) {
 					Debug.Log("purchase failed: payment declined for " + productId);
 					listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined);
 				} else {
