@@ -13,6 +13,9 @@ public class GameTests : Player
         Assert.Equal("Main", PlayerLoop.scene);
         Assert.Contains("Play: image play", Look());
         Assert.Contains("PlusOneButton.show(", Printed());
+        Act("pause");
+        Act("resume");
+        Assert.Contains("PlusOneButton.update(", Printed());
     }
 
     [Fact]
@@ -38,6 +41,19 @@ public class GameTests : Player
         Act("click Level_03");
         Assert.Equal("Game", PlayerLoop.scene);
         Assert.Contains("Level: \"3\"", Look());
+    }
+
+    [Fact]
+    public void ScrollingTheMapReachesAnEarlierLevel()
+    {
+        Saved.maxOpenLevel = 5;
+        Saved.lastOpenLevel = 5;
+        Act("click Play");
+        Assert.False(PlayerLoop.Act("click Level_01"));
+        Act("scroll Scroll down");
+        Act("click Level_01");
+        Assert.Equal("Game", PlayerLoop.scene);
+        Assert.Contains("Level: \"1\"", Look());
     }
 
     [Fact]
@@ -238,6 +254,7 @@ public class GameTests : Player
         Act("back");
         Act("back");
         Assert.True(PlayerLoop.quit);
+        Assert.Contains("analytics session stopped", Printed());
     }
 
     [Fact]

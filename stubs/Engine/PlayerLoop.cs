@@ -141,6 +141,19 @@ namespace UnityEngine
                         block.SendMessage("OnMouseUp");
                     });
                     return true;
+                case "scroll" when w.Length == 3:
+                    var view = Find(w[1])?.GetComponent<UI.ScrollRect>();
+                    int way = w[2] == "up" ? 1 : w[2] == "down" ? -1 : 0;
+                    if (view == null || way == 0) return false;
+                    // One screen a drag, kept between the content's top and bottom as a scroll view keeps it.
+                    float screen = ((RectTransform)view.transform).sizeDelta.y, bottom = Math.Max(0, view.content.sizeDelta.y - screen);
+                    var at = view.content.anchoredPosition;
+                    view.content.anchoredPosition = new Vector2(at.x, Math.Clamp(at.y + way * screen, 0, bottom));
+                    return true;
+                case "pause" when w.Length == 1:
+                case "resume" when w.Length == 1:
+                    foreach (var mb in Running().ToList()) Call(mb, "OnApplicationPause", w[0] == "pause");
+                    return true;
             }
             return false;
         }
@@ -201,6 +214,8 @@ namespace UnityEngine
             foreach (var o in destroyQueue.ToList()) DestroyNow(o);
             destroyQueue.Clear();
             if (sceneToLoad != null) Load(sceneToLoad);
+            // On quit the player destroys every object, kept ones too.
+            if (quit) foreach (var go in objects.ToList()) DestroyNow(go);
             Input.Clear();
         }
 
@@ -258,7 +273,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (var c in go.components.ToList()) DestroyNow(c);
+                // Last added first, so an OnDestroy still finds the components added before its own.
+                foreach (var c in go.components.AsEnumerable().Reverse().ToList()) DestroyNow(c);
                 go.destroyed = true;
                 go.transform.SetParent(null, false);
                 objects.Remove(go);
@@ -299,16 +315,16 @@ namespace UnityEngine
             co.resumeAt = Time.time + (co.routine.Current is WaitForSeconds w ? w.seconds : 0.001f);
         }
 
-        internal static void Call(MonoBehaviour target, string name)
+        internal static void Call(MonoBehaviour target, string name, params object[] args)
         {
             var key = (target.GetType(), name);
             if (!methods.TryGetValue(key, out var method))
             {
                 for (var t = target.GetType(); method == null && t != null; t = t.BaseType)
-                    method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.GetTypeArray(args), null);
                 methods[key] = method;
             }
-            if (method != null) Guard(() => method.Invoke(target, null));
+            if (method != null) Guard(() => method.Invoke(target, args));
         }
 
         // As in the player, an exception in the game's code is logged and the frame goes on.
