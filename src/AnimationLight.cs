@@ -28,7 +28,7 @@ public class AnimationLight : MonoBehaviour {
 		image.DOKill ();
 		// Blocks clicks only in the Off direction, which fades in.
 		image.raycastTarget = type == EDirectionLight.Off;
-		image.DOFade (type == EDirectionLight.On ? -1 : 1, time).SetEase (curve).OnComplete (() => {
+		image.DOFade (type == EDirectionLight.On ? 0 : 1, time).SetEase (curve).OnComplete (() => {
 			if (OnComplete != null)
 				OnComplete.Invoke ();
 			image.raycastTarget = type == EDirectionLight.Off;

@@ -120,12 +120,16 @@ public class GameServicesSDK : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         AndroidJavaClass nativeJavaClass = new AndroidJavaClass("ozgurgorgulu.unitydeviceinfoplugin.Native");
-        AndroidJavaObject unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         nativeJavaClass.CallStatic("SetContext", unityActivity);
         if (nativeJavaClass != null)
         {
             nativeJavaClass.CallStatic("ShowToast", text, true);
         }
+        unityActivity.Dispose();
+        unityPlayer.Dispose();
+        nativeJavaClass.Dispose();
         yield return new WaitForSeconds(4);
         // The slot is released once the toast's 4 s window has passed.
         time -= 4;

@@ -1,10 +1,12 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass / AndroidJavaObject): static calls on a
-// Java class are printed instead of run on a device.
+// Java class are printed instead of run on a device, and Dispose has no native reference to free.
 namespace UnityEngine {
-	public class AndroidJavaObject {
+	public class AndroidJavaObject : System.IDisposable {
 		readonly string name;
 
 		internal AndroidJavaObject(string name) { this.name = name; }
+
+		public void Dispose() { }
 
 		public override string ToString() { return name; }
 	}

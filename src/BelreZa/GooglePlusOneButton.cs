@@ -33,8 +33,10 @@ namespace BelreZa.Utils.GooglePlusOne
 
         void CallPlugin(string method)
         {
-            AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            new AndroidJavaClass(pluginClass).CallStatic(method, activity, "https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier);
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaClass plugin = new AndroidJavaClass(pluginClass))
+                plugin.CallStatic(method, activity, "https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier);
         }
     }
 }
