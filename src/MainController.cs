@@ -49,7 +49,7 @@ public class MainController : MonoBehaviour
     void Awake()
     {
         // Keeps the screen awake for the whole session; frame rate is capped at 40 to save power.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = 40;
 
         controller = this;

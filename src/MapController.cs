@@ -61,7 +61,7 @@ public class MapController : MonoBehaviour {
                     // Zero-pads to two digits, e.g. level 7 becomes "Level_07"; 100 and above keep
                     // three digits.
                     child.name = "Level_" + (numberLevel < 10 ? "0" + numberLevel : numberLevel.ToString());
-                    RectTransform place = (RectTransform)Instantiate(levelButtonInstance);
+                    RectTransform place = Instantiate(levelButtonInstance);
                     place.SetParent(child, false);
                     place.anchoredPosition = Vector2.zero;
                     place.GetComponentInChildren<Text>().text = numberLevel.ToString();
