@@ -51,13 +51,13 @@ public class MapController : MonoBehaviour {
         int numberLevel = 1;
         int count = 0;
 
-        foreach (Image i in mapImages) {
-            maps.Add(i.GetComponent<RectTransform>());
-            bool value = false;
+        foreach (Image mapImage in mapImages) {
+            maps.Add(mapImage.GetComponent<RectTransform>());
+            bool isSlot = false;
             // GetComponentsInChildren also returns the image's own RectTransform first; the flag
             // skips that one entry, so every later descendant becomes a level slot.
-            foreach (RectTransform child in i.GetComponentsInChildren<RectTransform>()) {
-                if (value) {
+            foreach (RectTransform child in mapImage.GetComponentsInChildren<RectTransform>()) {
+                if (isSlot) {
                     // Zero-pads to two digits, e.g. level 7 becomes "Level_07"; 100 and above keep
                     // three digits.
                     child.name = "Level_" + (numberLevel < 10 ? "0" + numberLevel : numberLevel.ToString());
@@ -77,7 +77,7 @@ public class MapController : MonoBehaviour {
                     
                     placesForLevel.Add(place);
                 } else {
-                    value = true;
+                    isSlot = true;
                 }
             }
         }
@@ -100,12 +100,12 @@ public class MapController : MonoBehaviour {
 
         // Converts the slot's position inside its map image to a content scroll offset that puts
         // it mid-screen.
-        float delf = Mathf.Abs(posYParent) - Mathf.Abs(parent.sizeDelta.y / 2.0f) - posY - canvas.sizeDelta.y / 2;
+        float offset = Mathf.Abs(posYParent) - Mathf.Abs(parent.sizeDelta.y / 2.0f) - posY - canvas.sizeDelta.y / 2;
         // Clamped to [0, content height − canvas height] so the view never scrolls past either
         // end.
-        delf = delf > scrollRect.content.sizeDelta.y - canvas.sizeDelta.y ? scrollRect.content.sizeDelta.y - canvas.sizeDelta.y : delf;
-        delf = delf < 0 ? 0 : delf; 
-        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.anchoredPosition.x, delf);
+        offset = offset > scrollRect.content.sizeDelta.y - canvas.sizeDelta.y ? scrollRect.content.sizeDelta.y - canvas.sizeDelta.y : offset;
+        offset = offset < 0 ? 0 : offset; 
+        scrollRect.content.anchoredPosition = new Vector2(scrollRect.content.anchoredPosition.x, offset);
 
         AnimationHeart heart = new AnimationHeart(1.0f, 1.1f, DG.Tweening.LoopType.Yoyo, DG.Tweening.Ease.OutBounce);
         obj.gameObject.AddComponent<AnimationHeart>();
@@ -122,11 +122,11 @@ public class MapController : MonoBehaviour {
             RectTransform content = parent.transform.parent.GetComponent<RectTransform>();
             float posY = parent.anchoredPosition.y;
             float posYContent = content.anchoredPosition.y;
-            float delf = Mathf.Abs(posYContent) - Mathf.Abs(content.sizeDelta.y / 2.0f) - posY;
+            float offset = Mathf.Abs(posYContent) - Mathf.Abs(content.sizeDelta.y / 2.0f) - posY;
 
             // Only buttons within the visible band plus a 100-unit margin above and below stay
             // active, to cut per-frame UI cost.
-            rect.gameObject.SetActive(delf >= scrollRect.content.anchoredPosition.y - 100 && delf <= scrollRect.content.anchoredPosition.y + canvas.sizeDelta.y + 100);
+            rect.gameObject.SetActive(offset >= scrollRect.content.anchoredPosition.y - 100 && offset <= scrollRect.content.anchoredPosition.y + canvas.sizeDelta.y + 100);
         }
         if (Input.GetKeyDown(KeyCode.Escape)) {
             MainClick();
