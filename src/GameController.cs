@@ -67,7 +67,7 @@ public class GameController : MonoBehaviour
     int needRestartingForHint = -1; //Минимальное количество рестартов уровня пока не появится хитрая стрелка "Купить подсказку"
     int countRestarting; //Количество сделанных рестартов
     int needTutorialHint = 3; //Минимальное количество рестартов необходимых для первого показа подсказки
-    int maxVideoDays = 5; //Количество просмотра видео в день
+    int maxVideosPerDay = 5; //Количество просмотра видео в день
     bool isRateUs = false;
     bool isHintRestart;
     bool blockPause = false;
@@ -166,7 +166,7 @@ public class GameController : MonoBehaviour
         gameView.optimalCount = modelLevel.solutions.Length;
         // A hint can be bought only while today's videos are under 5, paid hints are fewer than
         // solution steps, and a rewarded video is ready; never in tutorials.
-        buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideoDays && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo() && !modelLevel.levelInfo.isTutorial);
+        buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideosPerDay && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo() && !modelLevel.levelInfo.isTutorial);
         uiTutorialHint.SetActive(LoadSaveManager.GetInstance().isTutorialHint == 0 && countRestarting >= needTutorialHint && buyHint.activeSelf);
         LoadSaveManager.GetInstance().lastOpenLevel = numberLevel;
         gameView.UpdateLevelNumber(numberLevel);
@@ -659,7 +659,7 @@ public class GameController : MonoBehaviour
         {
             // This rule mirrors the buy-hint check in Init and ActionBuyHint; keep all three in
             // step. needRestartingForHint = -1 means it holds from the first attempt.
-            buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideoDays && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo());
+            buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideosPerDay && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo());
             uiTutorialHint.SetActive(LoadSaveManager.GetInstance().isTutorialHint == 0 && countRestarting >= needTutorialHint && buyHint.activeSelf);
         }
         for (int j = 0; j < arrayObjects.GetLength(1); j++)
@@ -717,7 +717,7 @@ public class GameController : MonoBehaviour
             isHintRestart = true;
             RestartButton();
         }
-        buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideoDays && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo());
+        buyHint.SetActive(LoadSaveManager.GetInstance().currentVideos < maxVideosPerDay && countRestarting > needRestartingForHint && countByHint < modelLevel.solutions.Length && AdsSDK.ads.isAppodealRewardedVideo());
     }
 
     public void Tutorial() //Подсказка блоком и отрисовка руки (для обучальных уровней)
